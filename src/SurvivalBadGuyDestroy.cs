@@ -14,8 +14,8 @@ public class SurvivalBadGuyDestroy : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Both OnDisable and OnDestroy lower the count, and Unity calls OnDisable before OnDestroy on
-	/// an active object, so destroying one can lower it twice.
+	/// OnDisable, which Unity calls before OnDestroy on an active object, lowers the count and
+	/// clears isSpawned, so a spawned bad guy that goes lowers it once.
 	/// </summary>
 	public void OnDestroy() {
 		if (survivalManager && isSpawned) {
@@ -26,6 +26,7 @@ public class SurvivalBadGuyDestroy : MonoBehaviour {
 	public void OnDisable() {
 		if (survivalManager && isSpawned) {
 			survivalManager.subtractEnemiesLeftInRound();
+			isSpawned = false;
 		}
 	}
 }

@@ -71,12 +71,6 @@ namespace UnityEngine {
 
     public class Component : Object {
         public GameObject gameObject { get; internal set; }
-
-        public Transform transform => gameObject.transform;
-
-        public T GetComponent<T>() {
-            return gameObject.GetComponent<T>();
-        }
     }
 
     public class Transform : Component {

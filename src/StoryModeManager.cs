@@ -159,9 +159,10 @@ public class StoryModeManager : MonoBehaviour {
 
             if (reloadInput) {
                 Debug.Log("Reload first pressed");
-                // Assumes a weapon is currently held; with no CurrentWeapon this reference is
-                // null.
-                characterInventory._characterHandleWeapon.CurrentWeapon.InitiateReloadWeapon();
+                // Only a weapon that is currently held is reloaded.
+                if (characterInventory._characterHandleWeapon.CurrentWeapon) {
+                    characterInventory._characterHandleWeapon.CurrentWeapon.InitiateReloadWeapon();
+                }
             }
 
             if (inventoryOpenCloseInput) {

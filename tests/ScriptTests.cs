@@ -85,6 +85,9 @@ public class ScriptTests {
         Frames("Switch Weapon Back");
         Assert.Equal("Pistol", handleWeapon.CurrentWeapon.gameObject.name);
         Assert.DoesNotContain("Reloading", log.ToString());
+        Frames("Menu Open/Close");
+        handleWeapon.CurrentWeapon = null;
+        Frames("Reload");
     }
 
     [Fact]

@@ -187,11 +187,11 @@ public class StoryModeManager : MonoBehaviour {
                 selectButton.Select();
             }
 
-            // Menu selection assumes something is currently selected in the EventSystem; with
-            // nothing selected, button is null.
+            // Menu selection and navigation act on the EventSystem's selected object, and do
+            // nothing while nothing is selected.
             if (menuSelect) {
                 GameObject button = EventSystem.current.currentSelectedGameObject;
-                if (button.GetComponent<MMTouchButton>()) {
+                if (button && button.GetComponent<MMTouchButton>()) {
                     MMTouchButton mmButton = button.GetComponent<MMTouchButton>();
                     if (mmButton) {
                         // Fires pressed and released in the same frame to imitate a full tap on
@@ -202,7 +202,7 @@ public class StoryModeManager : MonoBehaviour {
                 }
             }
 
-            if (shooterMenuUp) {
+            if (shooterMenuUp && EventSystem.current.currentSelectedGameObject) {
                 GameObject currentButton = EventSystem.current.currentSelectedGameObject;
                 Selectable s = currentButton.GetComponent<Selectable>();
                 Selectable upButton = s.FindSelectableOnUp();
@@ -213,7 +213,7 @@ public class StoryModeManager : MonoBehaviour {
                 }
             }
 
-            if (shooterMenuDown) {
+            if (shooterMenuDown && EventSystem.current.currentSelectedGameObject) {
                 GameObject currentButton = EventSystem.current.currentSelectedGameObject;
                 Selectable s = currentButton.GetComponent<Selectable>();
                 Selectable downButton = s.FindSelectableOnDown();
@@ -247,7 +247,7 @@ public class StoryModeManager : MonoBehaviour {
                 InventorySlot currentButton = inventoryDisplay.CurrentlySelectedInventorySlot();
                 // A neighbour that is not an InventorySlot is skipped, which keeps focus inside
                 // the inventory grid.
-                if (currentButton.FindSelectableOnUp()) {
+                if (currentButton && currentButton.FindSelectableOnUp()) {
                     InventorySlot onButton = currentButton.FindSelectableOnUp().gameObject.GetComponent<InventorySlot>();
                     if (onButton) {
                         onButton.Select();
@@ -257,7 +257,7 @@ public class StoryModeManager : MonoBehaviour {
 
             if (menuDown) {
                 InventorySlot currentButton = inventoryDisplay.CurrentlySelectedInventorySlot();
-                if (currentButton.FindSelectableOnDown()) {
+                if (currentButton && currentButton.FindSelectableOnDown()) {
                     InventorySlot downButton = currentButton.FindSelectableOnDown().gameObject.GetComponent<InventorySlot>();
                     if (downButton) {
                         downButton.Select();
@@ -267,7 +267,7 @@ public class StoryModeManager : MonoBehaviour {
 
             if (menuLeft) {
                 InventorySlot currentButton = inventoryDisplay.CurrentlySelectedInventorySlot();
-                if (currentButton.FindSelectableOnLeft()) {
+                if (currentButton && currentButton.FindSelectableOnLeft()) {
                     InventorySlot leftButton = currentButton.FindSelectableOnLeft().gameObject.GetComponent<InventorySlot>();
                     if (leftButton) {
                         leftButton.Select();
@@ -277,7 +277,7 @@ public class StoryModeManager : MonoBehaviour {
 
             if (menuRight) {
                 InventorySlot currentButton = inventoryDisplay.CurrentlySelectedInventorySlot();
-                if (currentButton.FindSelectableOnRight()) {
+                if (currentButton && currentButton.FindSelectableOnRight()) {
                     InventorySlot rightButton = currentButton.FindSelectableOnRight().gameObject.GetComponent<InventorySlot>();
                     if (rightButton) {
                         rightButton.Select();

@@ -115,6 +115,8 @@ public class ScriptTests {
         Assert.Equal("Slot2", Selected);
         Frames("Inventory down");
         Assert.Equal("Slot2", Selected);
+        EventSystem.current.currentSelectedGameObject = null;
+        Frames("Inventory up,Inventory down,Inventory left,Inventory right");
     }
 
     [Fact]
@@ -128,6 +130,9 @@ public class ScriptTests {
         Assert.False(Paused);
         Frames("Shooter Menu Down");
         Assert.Equal("ButtonResume", Selected);
+        Frames("Menu Open/Close");
+        EventSystem.current.currentSelectedGameObject = null;
+        Frames("Shooter Menu Select,Shooter Menu Up,Shooter Menu Down");
     }
 
     [Fact]

@@ -248,9 +248,9 @@ public class StoryModeManager : MonoBehaviour {
                 // A neighbour that is not an InventorySlot is skipped, which keeps focus inside
                 // the inventory grid.
                 if (currentButton && currentButton.FindSelectableOnUp()) {
-                    InventorySlot onButton = currentButton.FindSelectableOnUp().gameObject.GetComponent<InventorySlot>();
-                    if (onButton) {
-                        onButton.Select();
+                    InventorySlot upButton = currentButton.FindSelectableOnUp().gameObject.GetComponent<InventorySlot>();
+                    if (upButton) {
+                        upButton.Select();
                     }
                 }
             }
